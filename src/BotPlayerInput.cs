@@ -25,8 +25,8 @@ public class BotPlayerInput : PlayerInput
 			{
 				Vector3 dif = (player.otherPlayer.transform.position - player.transform.position);
 				// If the target is already moving away from the chaser, the bot copies its
-				// heading; otherwise it heads straight at it.
-				if (Vector2.Angle(dif, player.otherPlayer.playerInput.direction) < 90f)
+				// heading; otherwise, or when it stands still, it heads straight at it.
+				if (player.otherPlayer.playerInput.direction != Vector2.zero && Vector2.Angle(dif, player.otherPlayer.playerInput.direction) < 90f)
 				{
 					dir = player.otherPlayer.playerInput.direction;
 				}
