@@ -7,7 +7,7 @@ public class Player : MonoBehaviour
 	public Point pointPrefab;
 	public float chaserSpeed = 30;
 	public float targetSpeed = 25;
-	public float catchDistance = 3;
+	public float catchDistance = 5;
 
 	[HideInInspector]
 	public PlayerInput playerInput;

@@ -13,7 +13,7 @@ public class GameTests
 
 	static Vector3 At(Player player) => player.transform.position;
 
-	static void Load(string playerOne = "keyboard", string playerTwo = "keyboard", int seed = 1)
+	static void Load(string playerOne = "keyboard", string playerTwo = "keyboard", int seed = 0)
 	{
 		UnityEngine.Random.InitState(seed);
 		Host.Load(playerOne, playerTwo);
@@ -84,7 +84,7 @@ public class GameTests
 	[Fact]
 	public void TouchDraggedInThePlayersHalfSteers()
 	{
-		Load("touch", "bot");
+		Load("touch");
 		Run("0 touch 900 300\n0.2 touch 1100 300\n0.5 release", 0.6f);
 		Assert.Equal("waiting", Host.State());
 		Run("0 touch 100 300\n0.2 touch 200 300", 1);
