@@ -79,8 +79,9 @@ public static class Host
 			while (lines.Count > 0 && float.Parse(lines.Peek()[0]) <= Time.time - start) Feed(lines.Dequeue());
 			Application.Step(1 / 60f);
 			if (Input.touches.Length > 0) Input.touches[0].phase = TouchPhase.Stationary;
-			if (State() != last || frame % 60 == 0) Console.WriteLine(Line());
-			last = State();
+			string state = State();
+			if (state != last || frame % 60 == 0) Console.WriteLine(Line());
+			last = state;
 		}
 	}
 
