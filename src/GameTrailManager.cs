@@ -46,7 +46,7 @@ public class GameTrailManager : MonoBehaviour
 		staticMesh.transform.parent = transform;
 		staticMesh.GetComponent<MeshFilter>().mesh = savedMesh;
 
-		GameObject realtimeMesh = (GameObject)Instantiate(trailMeshPrefab);
+		GameObject realtimeMesh = Instantiate(trailMeshPrefab);
 		realtimeMesh.name = "CurrentTrailMeshObj";
 		realtimeMesh.transform.parent = transform;
 		realtimeMesh.GetComponent<MeshFilter>().mesh = currentMesh;
