@@ -44,7 +44,7 @@ public class GameVisuals : MonoBehaviour
 		cam.transform.position = Vector3.Lerp(cam.transform.position, newCameraPosition, Time.deltaTime * 2);
 
 		// After a flash, the background fades back to black.
-		cam.backgroundColor = Color.Lerp(cam.backgroundColor, Color.black + Color.white * 0, Time.deltaTime * 3);
+		cam.backgroundColor = Color.Lerp(cam.backgroundColor, Color.black, Time.deltaTime * 3);
 	}
 
 	public void Flash (Color color) 
