@@ -50,9 +50,9 @@ public class GameLogic : MonoBehaviour
 		{
 			GetComponent<AudioSource>().PlayOneShot(switchChaserClip);
 			
-			Player _currentTarget = currentChaser;
+			Player newTarget = currentChaser;
 			currentChaser = currentTarget;
-			currentTarget = _currentTarget;
+			currentTarget = newTarget;
 			
 			// Roles are updated before the teleport and the new point, and UpdateRoles also bakes
 			// the live trails into the saved mesh before they start again.
